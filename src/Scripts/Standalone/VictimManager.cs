@@ -52,7 +52,7 @@ namespace Belnevo.LaughterAssault
                     }
                 }
 
-                for (int j = i + 1; j < victims.Length; j++)
+                for (int j = 0; j < victims.Length; j++)
                 {
                     Victim v2 = victims[j];
 
