@@ -45,7 +45,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public GameObject gameObject;
     }
 
     public static class Physics

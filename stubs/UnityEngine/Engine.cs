@@ -125,7 +125,7 @@ namespace UnityEngine
             {
                 if (behaviour.isActiveAndEnabled)
                 {
-                    behaviour.Send(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? other : new Collision { gameObject = other.gameObject });
+                    behaviour.Send(trigger ? "OnTriggerEnter" : "OnCollisionEnter", trigger ? other : new Collision());
                 }
             }
         }
