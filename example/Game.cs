@@ -87,13 +87,13 @@ namespace Belnevo.LaughterAssault.Example
                 status += $" player {Show(player.transform.position)} {(player.IsRevealed() ? "revealed" : "disguised")}"
                     + $" bombs {GameObject.FindObjectsOfType<Bomb>().Length} projectiles {GameObject.FindObjectsOfType<ProjectileScript>().Length}"
                     + $" explosions {GameObject.FindObjectsOfType<ExplosionScript>().Length} passer-by {Show(GameObject.FindObjectOfType<Run>().transform.position)}";
+                KeepSteady present = GameObject.FindObjectOfType<KeepSteady>();
+                if (present != null)
+                {
+                    status += $" hand {present.transform.parent.rotation.eulerAngles.y:0} present {present.transform.rotation.eulerAngles.y:0}";
+                }
+                status += " victims";
             }
-            KeepSteady present = GameObject.FindObjectOfType<KeepSteady>();
-            if (present != null)
-            {
-                status += $" hand {present.transform.parent.rotation.eulerAngles.y:0} present {present.transform.rotation.eulerAngles.y:0}";
-            }
-            status += player != null ? " victims" : "";
             foreach (Victim victim in GameObject.FindObjectsOfType<Victim>())
             {
                 status += $" {Show(victim.transform.position)} {Form(victim)}";
