@@ -33,7 +33,7 @@ namespace Belnevo.LaughterAssault
         private NavMeshAgent agent;
         private GameObject[] exits;
 
-        private VictimType currenType;
+        private VictimType currentType;
         private bool isPanicking;
         private float timeSincePanic;
 
@@ -45,11 +45,11 @@ namespace Belnevo.LaughterAssault
         // Start is called before the first frame update
         void Start()
         {
-            currenType = VictimType.neutral;
+            currentType = VictimType.neutral;
 
             agent = GetComponent<NavMeshAgent>();
             agent.updateRotation = false;
-            agent.speed = GetSpeedByState(currenType);
+            agent.speed = GetSpeedByState(currentType);
 
             exits = GameObject.FindGameObjectsWithTag("Exit");
 
@@ -78,12 +78,12 @@ namespace Belnevo.LaughterAssault
         {
             isPanicking = true;
 
-            if (currenType == VictimType.neutral)
+            if (currentType == VictimType.neutral)
             {
-                SetFormActive(currenType, false);
+                SetFormActive(currentType, false);
                 SetFormActive(VictimType.paniced, true);
-                currenType = VictimType.paniced;
-                agent.speed = GetSpeedByState(currenType);
+                currentType = VictimType.paniced;
+                agent.speed = GetSpeedByState(currentType);
             }
 
             GameObject chosen = null;
@@ -122,18 +122,18 @@ namespace Belnevo.LaughterAssault
         public void IncreaseLaughStage(int increase)
         {
             if (increase <= 0) { return; }
-            if (currenType == VictimType.smile3) { return; }
+            if (currentType == VictimType.smile3) { return; }
 
-            int currentLaughStage = GetLaughStage(currenType);
+            int currentLaughStage = GetLaughStage(currentType);
 
             VictimType nextType = GetByLaughStage(currentLaughStage + increase);
 
-            SetFormActive(currenType, false);
-            currenType = nextType;
-            SetFormActive(currenType, true);
-            agent.speed = GetSpeedByState(currenType);
+            SetFormActive(currentType, false);
+            currentType = nextType;
+            SetFormActive(currentType, true);
+            agent.speed = GetSpeedByState(currentType);
 
-            if (currenType == VictimType.smile3) 
+            if (currentType == VictimType.smile3) 
             {
                 victimManager.Converted();
                 if(this != null && this.gameObject != null) { Destroy(gameObject,2); }
